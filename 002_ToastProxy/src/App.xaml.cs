@@ -62,6 +62,7 @@ namespace ToastProxy
             try
             {
                 new ToastContentBuilder()
+                .AddText(Toast_Title)
                 .AddText(content)
                 .Show();
             }
