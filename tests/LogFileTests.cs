@@ -31,7 +31,6 @@ namespace Tests
         {
             LogFile.WriteLog("Application_Startup");
 
-            Assert.False(File.Exists(_LogFilePath));
             Assert.Equal(new[] { Path.Combine(_Root, "data") }, Directory.GetFileSystemEntries(_Root, "*", SearchOption.AllDirectories));
         }
 
