@@ -37,6 +37,9 @@ namespace DormeNo
         [DllImport("user32.dll", EntryPoint = "GetClientRect", CharSet = CharSet.Auto)]
         private static extern int GetClientRect(IntPtr hwnd, ref RECT lpRect);
 
+        [DllImport("user32.dll", EntryPoint = "GetWindowPlacement")]
+        private static extern bool GetWindowPlacement(IntPtr hWnd, ref WINDOWPLACEMENT lpwndpl);
+
         [DllImport("user32.dll", EntryPoint = "MoveWindow", CharSet = CharSet.Auto)]
         public static extern int MoveWindow(IntPtr hWnd, int x, int y, int nWidth, int nHeight, bool BRePaint);
 
@@ -111,6 +114,11 @@ namespace DormeNo
             public int Top;
             public int Right;
             public int Bottom;
+        }
+        public struct WINDOWPLACEMENT
+        {
+            public int length, flags, showCmd, minX, minY, maxX, maxY;
+            public RECT rcNormalPosition;
         }
 
         #region Certification
@@ -207,7 +215,7 @@ namespace DormeNo
         }
         /// <summary>
         /// Restores the window and moves it to the centre of the work area's size, keeping its
-        /// client-area size. Then it optionally brings the window to the foreground.
+        /// restored (normal) window size. Then it optionally brings the window to the foreground.
         /// </summary>
         public static void HandleRunningInstance(IntPtr window, bool isForeground = true)
         {
@@ -215,13 +223,15 @@ namespace DormeNo
             SingletonUtil.SystemParametersInfo(SPI_GETWORKAREA, 0, ref workAreaSize, 0);
             int width = workAreaSize.Right - workAreaSize.Left;
             int height = workAreaSize.Bottom - workAreaSize.Top;
-            RECT appRect = new RECT();
-            SingletonUtil.GetClientRect(window, ref appRect);
+            // The normal position holds the restored window's size, also while it is minimized.
+            WINDOWPLACEMENT placement = new WINDOWPLACEMENT { length = Marshal.SizeOf(typeof(WINDOWPLACEMENT)) };
+            SingletonUtil.GetWindowPlacement(window, ref placement);
+            RECT appRect = placement.rcNormalPosition;
             int appWidth = appRect.Right - appRect.Left;
             int appHeight = appRect.Bottom - appRect.Top;
 
             ShowWindowAsync(window, SW_SHOWNOMAL);
-            // Example: a 1920x1040 work area and an 800x600 client area give position (560, 220).
+            // Example: a 1920x1040 work area and an 800x600 window give position (560, 220).
             // The offsets are measured from the screen origin, not from the work area's Left/Top.
             MoveWindow(window, (width / 2 - appWidth / 2), (height / 2 - appHeight / 2), appWidth, appHeight, true);
 
