@@ -20,13 +20,15 @@ namespace DormeNo
 
         public string Title { get; set; }
 
+        private string _IconSource;
         public string IconSource
         {
-            get { return (string)GetValue(IconSourceProperty); }
+            get { return _IconSource; }
             set
             {
                 var imageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"pack://application:,,,/Resource/Image/" + value + ".png", UriKind.RelativeOrAbsolute));
                 this.SetValue(IconSourceProperty, imageSource);
+                _IconSource = value;
             }
         }
 
