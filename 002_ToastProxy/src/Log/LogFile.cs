@@ -43,6 +43,14 @@ namespace ToastProxy.Log
                 {
                     // Do nothing.
                 }
+                catch (IOException)
+                {
+                    // A file locked by another process is skipped too.
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    // So is a read-only file.
+                }
             }
         }
 
