@@ -19,10 +19,10 @@ namespace DormeNo
             this.ConfirmBtn.ImageSource = "button_install";
             // SystemEvents is static and keeps a reference to this handler, so it must be removed
             // in OnClosed or the closed window stays referenced and keeps getting display changes.
-            Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DispalySettingsChanged);
+            Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DisplaySettingsChanged);
         }
 
-        private void SystemEvents_DispalySettingsChanged(object sender, EventArgs e)
+        private void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
         {
             SingletonUtil.HandleRunningInstance(new System.Windows.Interop.WindowInteropHelper(this).Handle, false);
         }
@@ -40,7 +40,7 @@ namespace DormeNo
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
-            Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DispalySettingsChanged);
+            Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DisplaySettingsChanged);
         }
 
         private void CancelBtn_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -26,7 +26,7 @@ namespace DormeNo
             this.CloseBtn.ImageSource = "close";
             this.CheckboxBtn.ImageSource = "box_no check";
             this.ConfirmBtn.ImageSource = "button_install";
-            Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DispalySettingsChanged);
+            Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DisplaySettingsChanged);
             // IoT hides Confirm and shows the checkbox row, while other editions do the reverse.
             // The IoT layout is 41 px taller (221 vs 180).
             if (this._IsIOTMachine)
@@ -56,7 +56,7 @@ namespace DormeNo
             }
         }
 
-        private void SystemEvents_DispalySettingsChanged(object sender, EventArgs e)
+        private void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
         {
             SingletonUtil.HandleRunningInstance(new System.Windows.Interop.WindowInteropHelper(this).Handle, false);
         }
@@ -72,7 +72,7 @@ namespace DormeNo
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
-            Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DispalySettingsChanged);
+            Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DisplaySettingsChanged);
         }
 
         private void CancelBtn_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -18,10 +18,10 @@ namespace DormeNo
             TitleBar.IconSource = "icon_camera";
             CancelBtn.ImageSource = "button_not_install";
             ConfirmBtn.ImageSource = "button_install";
-            SystemEvents.DisplaySettingsChanged += SystemEvents_DispalySettingsChanged;
+            SystemEvents.DisplaySettingsChanged += SystemEvents_DisplaySettingsChanged;
         }
 
-        private void SystemEvents_DispalySettingsChanged(object sender, EventArgs e)
+        private void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
         {
             SingletonUtil.HandleRunningInstance(new System.Windows.Interop.WindowInteropHelper(this).Handle, false);
         }
@@ -41,7 +41,7 @@ namespace DormeNo
             base.OnClosed(e);
             // SystemEvents is static and keeps a reference to its handlers, so without this the
             // closed window would still be held and its handler would still run.
-            SystemEvents.DisplaySettingsChanged -= SystemEvents_DispalySettingsChanged;
+            SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged;
         }
 
         private async void ConfirmBtn_Click(object sender, RoutedEventArgs e)

@@ -33,7 +33,7 @@ namespace DormeNo
             InitTheme();
             // SystemEvents is static and keeps this window reachable through these handlers until
             // OnClosed detaches them.
-            SystemEvents.DisplaySettingsChanged += SystemEvents_DispalySettingsChanged;
+            SystemEvents.DisplaySettingsChanged += SystemEvents_DisplaySettingsChanged;
             SystemEvents.UserPreferenceChanged += SystemEvents_UserPreferenceChanged;
             this.Closing += ZoomButtonWindow_Closing;
         }
@@ -48,7 +48,7 @@ namespace DormeNo
             }
         }
 
-        private void SystemEvents_DispalySettingsChanged(object sender, EventArgs e)
+        private void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
         {
             // The handle is IntPtr.Zero until the native window exists.
             SingletonUtil.HandleRunningInstance(new WindowInteropHelper(this).Handle, false);
@@ -66,7 +66,7 @@ namespace DormeNo
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
-            SystemEvents.DisplaySettingsChanged -= SystemEvents_DispalySettingsChanged;
+            SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged;
             SystemEvents.UserPreferenceChanged -= SystemEvents_UserPreferenceChanged;
         }
 
