@@ -20,7 +20,7 @@ namespace DormeNo
         //显示/隐藏  Window.showWindowAsync(句柄,参数)
         [DllImport("User32.dll", EntryPoint = "ShowWindowAsync")]
         private static extern bool ShowWindowAsync(IntPtr hWnd, int cmdShow);
-        const int SW_SHOWNOMAL = 1;
+        const int SW_SHOWNORMAL = 1;
 
         //设置为前置窗口
         [DllImport("user32.dll", EntryPoint = "SetForegroundWindow", CharSet = CharSet.Auto, SetLastError = true)]
@@ -46,7 +46,7 @@ namespace DormeNo
         [DllImport("user32.dll", EntryPoint = "SetWindowPos", CharSet = CharSet.Auto)]
         public static extern bool SetWindowPos(
                                                IntPtr hWnd,
-                                               int hWndlnsertAfter,
+                                               int hWndInsertAfter,
                                                int X,
                                                int Y,
                                                int cx,
@@ -230,7 +230,7 @@ namespace DormeNo
             int appWidth = appRect.Right - appRect.Left;
             int appHeight = appRect.Bottom - appRect.Top;
 
-            ShowWindowAsync(window, SW_SHOWNOMAL);
+            ShowWindowAsync(window, SW_SHOWNORMAL);
             // Example: a 1920x1040 work area and an 800x600 window give position (560, 220).
             // The offsets are measured from the screen origin, not from the work area's Left/Top.
             MoveWindow(window, (width / 2 - appWidth / 2), (height / 2 - appHeight / 2), appWidth, appHeight, true);
