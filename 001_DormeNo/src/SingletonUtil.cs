@@ -127,7 +127,7 @@ namespace DormeNo
         /// </summary>
         public static void SingletonAction(ApplicationType app)
         {
-            bool tempFlag = true;
+            bool createdNew = true;
             string TargetMemoryName = null;
             Type WindowType = null;
 
@@ -135,28 +135,28 @@ namespace DormeNo
             {
                 case ApplicationType.Camera:
                     // The mutex is stored in a static property so the name stays taken for the
-                    // life of the process. tempFlag is false when another process already owns it.
-                    YouCamMutex = new Mutex(true, YouCamMutexName, out tempFlag);
+                    // life of the process. createdNew is false when another process already owns it.
+                    YouCamMutex = new Mutex(true, YouCamMutexName, out createdNew);
                     TargetMemoryName = YouCamSharedMemoryName;
                     WindowType = typeof(CameraInstallWindow);
                     break;
                 case ApplicationType.AIPlus:
-                    AIChatMutex = new Mutex(true, AIChatMutexName, out tempFlag);
+                    AIChatMutex = new Mutex(true, AIChatMutexName, out createdNew);
                     TargetMemoryName = AIChatMemoryName;
                     WindowType = typeof(AIChatWindow);
                     break;
                 case ApplicationType.AIPlusBiz:
-                    AIPlusBizMutex = new Mutex(true, AIPlusBizMutexName, out tempFlag);
+                    AIPlusBizMutex = new Mutex(true, AIPlusBizMutexName, out createdNew);
                     TargetMemoryName = AIPlusBizSharedMemoryName;
                     WindowType = typeof(AIPlusBizWindow);
                     break;
                 case ApplicationType.UniteLAVIE:
-                    UniteLAVIEMutex = new Mutex(true, UniteLAVIEMutexName, out tempFlag);
+                    UniteLAVIEMutex = new Mutex(true, UniteLAVIEMutexName, out createdNew);
                     TargetMemoryName = UniteLAVIEMemoryName;
                     WindowType = typeof(UniteLAVIEWindow);
                     break;
                 case ApplicationType.ZoomButton:
-                    ZoomButtonMutex = new Mutex(true, ZoomButtonMutexName, out tempFlag);
+                    ZoomButtonMutex = new Mutex(true, ZoomButtonMutexName, out createdNew);
                     TargetMemoryName = ZoomButtonSharedMemoryName;
                     WindowType = typeof(ZoomButtonWindow);
                     break;
@@ -167,7 +167,7 @@ namespace DormeNo
 
             // This is a later instance: it brings the first instance's window forward, then exits
             // with code 1 without showing its own window.
-            if (!tempFlag)
+            if (!createdNew)
             {
                 try
                 {
