@@ -12,7 +12,7 @@ namespace DormeNo
             // Only the first argument is read. No argument or an unknown switch exits with code 1.
             if (e.Args.Length != 0)
             {
-                var parameter = Convert.ToString(e.Args[0]);
+                var parameter = e.Args[0];
                 if (parameter == "/Camera")
                 {
                     SingletonUtil.SingletonAction(SingletonUtil.ApplicationType.Camera);
