@@ -30,14 +30,11 @@ namespace ToastProxy
 
                 if (e.Args.Length >= 1)
                 {
-                    string strContent = "";
-
                     // Only the exact, case-sensitive argument "Power" shows a toast; any other
                     // value falls through to shutdown.
                     if (e.Args[0] == "Power")
                     {
-                        strContent = Toast_Power_Content;
-                        ShowToast(strContent);
+                        ShowToast(Toast_Power_Content);
                     }
                 }
             }
@@ -87,8 +84,6 @@ namespace ToastProxy
             {
                 foreach (var arg in args)
                 {
-                    string argKey = arg.Key;
-
                     // If the activation carries no arguments, this loop body never runs and no
                     // shutdown is requested.
                     Application.Current.Shutdown();
